@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
 namespace Dorvitor.Interactions { 
  /// <summary>
  /// Pulls a distant object toward ControllerTarget: after the hand leaves it, the object waits

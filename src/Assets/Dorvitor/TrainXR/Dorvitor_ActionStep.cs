@@ -2,6 +2,11 @@ using System;
 
 namespace Assets.Dorvitor.TrainXR
 {
+    public enum DorvitorActionStepState
+    {
+        Complete
+    }
+
     /// <summary>
     /// Carries the step name and new state to ActionStepEvent subscribers.
     /// </summary>

@@ -3,6 +3,12 @@ using UnityEngine;
 
 namespace Assets.Dorvitor.TrainXR
 {
+    public enum ClockState
+    {
+        ClockTextUpdated,
+        Completed
+    }
+
     public class DorvitorClockEventArgs : EventArgs
     {
         public DorvitorClockEventArgs(ClockState state)
