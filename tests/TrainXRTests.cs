@@ -74,6 +74,35 @@ namespace Tests
             Assert.False(clock.TimerRunning);
         }
 
+        [Fact]
+        public void GlobalsComeBackFromJson()
+        {
+            Dorvitor_Globals.Timers.Clear();
+            Dorvitor_Globals.Flags["Door.Open"] = true;
+            Dorvitor_Globals.Numerics["Score"] = 2.5f;
+            Dorvitor_Globals.Strings["Trainee"] = "Ada";
+            Dorvitor_Globals.CreateTimer("Hint", 1500);
+            System.DateTime due = Dorvitor_Globals.Timers["Hint"];
+            string json = new Dorvitor_Globals().SerializeToJson();
+            Dorvitor_Globals.Flags.Clear();
+            Dorvitor_Globals.Numerics.Clear();
+            Dorvitor_Globals.Strings.Clear();
+            Dorvitor_Globals.Timers.Clear();
+            new Dorvitor_Globals().DeserializeFromJson(json);
+            Assert.True(Dorvitor_Globals.Flags["Door.Open"]);
+            Assert.Equal(2.5f, Dorvitor_Globals.Numerics["Score"]);
+            Assert.Equal("Ada", Dorvitor_Globals.Strings["Trainee"]);
+            Assert.Equal(due, Dorvitor_Globals.Timers["Hint"]);
+        }
+
+        [Fact]
+        public void TimerNameInUseThrows()
+        {
+            Dorvitor_Globals.Timers.Clear();
+            Dorvitor_Globals.CreateTimer("Hint", 1500);
+            Assert.Throws<System.ArgumentException>(() => Dorvitor_Globals.CreateTimer("Hint", 10));
+        }
+
         static GameObject Text(string name)
         {
             GameObject obj = new GameObject(name);

@@ -1,5 +1,7 @@
 using System;
 using System.Collections.Generic;
+using Newtonsoft.Json;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 
 namespace Assets.Dorvitor.TrainXR
@@ -34,13 +36,16 @@ namespace Assets.Dorvitor.TrainXR
 
         public string SerializeToJson()
         {
-            // Both methods always throw.
-            throw new System.Exception();
+            return JsonConvert.SerializeObject(new { Flags, Numerics, Strings, Timers });
         }
 
         public void DeserializeFromJson(string json)
         {
-            throw new System.Exception();
+            JObject state = JObject.Parse(json);
+            Flags = state["Flags"].ToObject<Dictionary<string, bool>>();
+            Numerics = state["Numerics"].ToObject<Dictionary<string, float>>();
+            Strings = state["Strings"].ToObject<Dictionary<string, string>>();
+            Timers = state["Timers"].ToObject<Dictionary<string, System.DateTime>>();
         }
     }
 }
