@@ -1,5 +1,6 @@
 using Dorvitor.Interactions;
 using UnityEngine;
+using VRTK;
 using Xunit;
 
 namespace Tests
@@ -64,6 +65,68 @@ namespace Tests
             rightHand.transform.position = new Vector3(0f, 0f, 0f);
             Host.Frames(1);
             Assert.Equal(new Vector3(1f, 2f, 1f), box.transform.position);
+        }
+
+        // The camera rig at the origin, a controller with the distance grab at head height, and a
+        // grabable cube straight in front of it.
+        static Dorvitor_DistanceGrabable GrabScene(float distance, float reach, out VRTK_InteractGrab grab)
+        {
+            Host.NewScene();
+            OVRCameraRig rig = new GameObject("OVRCameraRig").AddComponent<OVRCameraRig>();
+            Collider controller = Scene.Hand("RController", new Vector3(0f, 1f, 0f));
+            grab = controller.gameObject.AddComponent<VRTK_InteractGrab>();
+            Dorvitor_HandleDistanceGrab hand = controller.gameObject.AddComponent<Dorvitor_HandleDistanceGrab>();
+            hand.CameraRig = rig;
+            hand.AvatarCollisionRadius = reach;
+            GameObject cube = new GameObject("Cube");
+            cube.transform.position = new Vector3(0f, 1f, distance);
+            cube.AddComponent<Collider>();
+            Rigidbody body = cube.AddComponent<Rigidbody>();
+            body.mass = 2f;
+            body.drag = 0.5f;
+            body.angularDrag = 0.25f;
+            Dorvitor_DistanceGrabable grabable = cube.AddComponent<Dorvitor_DistanceGrabable>();
+            grabable.cameraRig = rig;
+            grabable.ControllerTarget = controller.transform;
+            grabable.DelayBeforeShakeAfterUngrip = 0;
+            grabable.speed = 36f;
+            return grabable;
+        }
+
+        [Fact]
+        public void FarObjectShakesThenFliesToTheHand()
+        {
+            VRTK_InteractGrab grab;
+            Dorvitor_DistanceGrabable grabable = GrabScene(5f, 0.5f, out grab);
+            Collider cube = grabable.GetComponent<Collider>();
+            Collider controller = grabable.ControllerTarget.GetComponent<Collider>();
+            // The hand letting go of the cube allows the pull.
+            Host.Exit(controller, cube);
+            Host.Frames(3);
+            Assert.True(grabable.ActivateShake);
+            Assert.NotEqual(0f, cube.transform.position.x);
+            Assert.Null(cube.GetComponent<Rigidbody>());
+            Host.SetAxis(OVRInput.Axis1D.SecondaryIndexTrigger, 1f);
+            Host.Frames(2);
+            Assert.InRange(cube.transform.position.z, 1f, 4.9f);
+            Host.Frames(20);
+            Assert.Equal(0f, Vector3.Distance(cube.transform.position, controller.transform.position), 4);
+            Host.Enter(controller, cube);
+            Assert.Equal(1, Host.GrabAttempts(grab));
+            Rigidbody body = Assert.Single(cube.gameObject.GetComponents<Rigidbody>());
+            Assert.Equal(new float[] { 2f, 0.5f, 0.25f }, new float[] { body.mass, body.drag, body.angularDrag });
+        }
+
+        [Fact]
+        public void ObjectInReachSnapsToTheHand()
+        {
+            VRTK_InteractGrab grab;
+            Dorvitor_DistanceGrabable grabable = GrabScene(0.8f, 1f, out grab);
+            Host.SetAxis(OVRInput.Axis1D.SecondaryIndexTrigger, 1f);
+            Host.Frames(1);
+            Assert.Equal(grabable.ControllerTarget.position, grabable.transform.position);
+            Assert.Equal(1, Host.GrabAttempts(grab));
+            Assert.NotNull(grabable.GetComponent<Rigidbody>());
         }
 
         [Fact]

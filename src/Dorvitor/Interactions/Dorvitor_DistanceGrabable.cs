@@ -65,9 +65,17 @@ namespace Dorvitor.Interactions {
     }
         public void DestroyRb()
         {
+            Destroy(RigidBody);
         }
         public void RebuildRb()
         {
+            if (GetComponent<Rigidbody>() == null)
+            {
+                RigidBody = gameObject.AddComponent<Rigidbody>();
+                RigidBody.mass = originMass;
+                RigidBody.drag = originDrag;
+                RigidBody.angularDrag = originAngularDrag;
+            }
         }
         /// <summary>
         /// Any collider without an attached rigidbody throws here, because attachedRigidbody is
@@ -142,7 +150,7 @@ namespace Dorvitor.Interactions {
                 // zero journeyLength gives a division by zero.
                 float distCovered = (Time.time - pullStartTime) * speed;
                 float fracJourney = distCovered / journeyLength;
-                transform.position = Vector3.Lerp(ControllerTarget.position, ControllerTarget.position, fracJourney);
+                transform.position = Vector3.Lerp(OriginalTransform.position, ControllerTarget.position, fracJourney);
             }
         }
     }
