@@ -13,7 +13,7 @@ namespace UnityEngine
 {
     public static class Host
     {
-        public const float FixedStep = 1f / 72f;
+        const float FixedStep = 1f / 72f;
 
         internal static List<GameObject> objects = new List<GameObject>();
         internal static List<AsyncOperation> loads = new List<AsyncOperation>();
