@@ -27,8 +27,6 @@ namespace Example
             Program.Print("course", "headset at " + OVRManager.display.displayFrequency + " Hz, eye texture scale " + XRSettings.eyeTextureResolutionScale);
             Dorvitor_ActionStep answer = new Dorvitor_ActionStep("answer the question", false, () => Dorvitor_Globals.Flags.ContainsKey("QuestionAnswered"));
             Dorvitor_ActionStep unscrew = new Dorvitor_ActionStep("remove the hinge", true, () => Screw.HingeDestroyed);
-            // Only a running step raises its event.
-            answer.IsRunning = true;
             answer.ActionStepEvent += (sender, e) => Program.Print("course", e.EventName + ": " + e.State);
             unscrew.ActionStepEvent += (sender, e) => Program.Print("course", e.EventName + ": " + e.State);
             unscrew.ActionStepEvent += (sender, e) => SwitchToScene("course_complete");
@@ -186,8 +184,7 @@ namespace Example
 
             // What the player does, in seconds from the start.
             List<KeyValuePair<double, Action>> input = new List<KeyValuePair<double, Action>>();
-            // The clock starts three ticks short of the minute's end, so that it completes in time.
-            input.Add(new KeyValuePair<double, Action>(0.2, () => { clock.StartTimer(); clock.secondCounter = 57; }));
+            input.Add(new KeyValuePair<double, Action>(0.2, () => clock.StartTimer()));
             input.Add(new KeyValuePair<double, Action>(0.5, () => Host.Release(OVRInput.Button.One)));
             input.Add(new KeyValuePair<double, Action>(1.0, () => Host.Release(OVRInput.Button.Two)));
             input.Add(new KeyValuePair<double, Action>(1.5, () => Host.Enter(stickR.GetComponent<Collider>(), drum.GetComponent<Collider>())));

@@ -28,6 +28,16 @@ namespace Tests
             hand.transform.position = new Vector3(0f, 2f, 0f);
             Host.Frames(1);
             Assert.Equal(0.8f, lever.transform.position.y, 4);
+            // A new grip goes on from where the lever is.
+            Host.SetAxis(OVRInput.Axis1D.SecondaryHandTrigger, 1f);
+            Host.Frames(1);
+            hand.transform.position = new Vector3(0f, 1.9f, 0f);
+            Host.Frames(1);
+            Assert.Equal(0.7f, lever.transform.position.y, 4);
+            // A collider that is no hand is ignored.
+            Collider wall = new GameObject("Wall").AddComponent<Collider>();
+            Host.Enter(wall, leverCollider);
+            Host.Exit(wall, leverCollider);
         }
 
         [Fact]
@@ -52,6 +62,10 @@ namespace Tests
             Host.Enter(leftHand, left.GetComponent<Collider>());
             Host.Enter(rightHand, right.GetComponent<Collider>());
             Host.Enter(rightHand, box.GetComponent<Collider>());
+            // A collider that is no hand is ignored.
+            Collider wall = new GameObject("Wall").AddComponent<Collider>();
+            Host.Enter(wall, left.GetComponent<Collider>());
+            Host.Exit(wall, left.GetComponent<Collider>());
             Host.SetAxis(OVRInput.Axis1D.PrimaryIndexTrigger, 1f);
             Host.SetAxis(OVRInput.Axis1D.SecondaryIndexTrigger, 1f);
             Host.SetAxis(OVRInput.Axis1D.PrimaryHandTrigger, 1f);
@@ -134,27 +148,40 @@ namespace Tests
         {
             Host.NewScene();
             GameObject door = new GameObject("Door");
-            HingeJoint first = door.AddComponent<HingeJoint>();
             door.AddComponent<HingeJoint>();
-            GameObject screw = new GameObject("Screw");
-            Collider screwCollider = screw.AddComponent<Collider>();
-            Dorvitor_Unscrewable unscrewable = screw.AddComponent<Dorvitor_Unscrewable>();
+            HingeJoint second = door.AddComponent<HingeJoint>();
             GameObject driver = new GameObject("Screwdriver");
             Collider driverCollider = driver.AddComponent<Collider>();
-            unscrewable.HingeID = 1;
-            unscrewable.ObjectWithHinge = door;
-            unscrewable.UnscrewObject = driver;
+            Dorvitor_Unscrewable top = Screw(0, door, driver);
+            Dorvitor_Unscrewable bottom = Screw(1, door, driver);
             driver.transform.rotation = new Quaternion(0.1f, 0f, 0f, 0.99f);
             Host.Frames(1);
-            Host.Enter(driverCollider, screwCollider);
+            Host.Enter(driverCollider, top.GetComponent<Collider>());
             // Not yet turned the set amount past the rotation at contact.
             driver.transform.rotation = new Quaternion(-0.2f, 0f, 0f, 0.98f);
             Host.Frames(1);
             Assert.Equal(2, door.GetComponents<HingeJoint>().Length);
             driver.transform.rotation = new Quaternion(-0.3f, 0f, 0f, 0.95f);
             Host.Frames(1);
-            Assert.True(unscrewable.HingeDestroyed);
-            Assert.Equal(new HingeJoint[] { first }, door.GetComponents<HingeJoint>());
+            Assert.True(top.HingeDestroyed);
+            Assert.Equal(new HingeJoint[] { second }, door.GetComponents<HingeJoint>());
+            // The other screw still holds the joint it was set to.
+            driver.transform.rotation = new Quaternion(0.1f, 0f, 0f, 0.99f);
+            Host.Enter(driverCollider, bottom.GetComponent<Collider>());
+            driver.transform.rotation = new Quaternion(-0.3f, 0f, 0f, 0.95f);
+            Host.Frames(1);
+            Assert.Empty(door.GetComponents<HingeJoint>());
+        }
+
+        static Dorvitor_Unscrewable Screw(int hingeID, GameObject door, GameObject driver)
+        {
+            GameObject screw = new GameObject("Screw" + hingeID);
+            screw.AddComponent<Collider>();
+            Dorvitor_Unscrewable unscrewable = screw.AddComponent<Dorvitor_Unscrewable>();
+            unscrewable.HingeID = hingeID;
+            unscrewable.ObjectWithHinge = door;
+            unscrewable.UnscrewObject = driver;
+            return unscrewable;
         }
     }
 }

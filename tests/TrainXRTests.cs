@@ -18,9 +18,11 @@ namespace Tests
         public override void Start()
         {
             base.Start();
+            Dorvitor_ActionStep sequential = new Dorvitor_ActionStep("Sequential", false, () => Ready);
             Dorvitor_ActionStep parallel = new Dorvitor_ActionStep("Parallel", true, () => Done);
+            sequential.ActionStepEvent += (sender, e) => Completed.Add(e.EventName + " " + e.State);
             parallel.ActionStepEvent += (sender, e) => Completed.Add(e.EventName + " " + e.State);
-            ActionSteps.Add(new Dorvitor_ActionStep("Sequential", false, () => Ready));
+            ActionSteps.Add(sequential);
             ActionSteps.Add(parallel);
         }
     }
@@ -40,7 +42,7 @@ namespace Tests
             Assert.Empty(course.Completed);
             course.Ready = true;
             Host.Frames(3);
-            Assert.Equal(new string[] { "Parallel Complete" }, course.Completed);
+            Assert.Equal(new string[] { "Sequential Complete", "Parallel Complete" }, course.Completed);
         }
 
         [Fact]
@@ -58,20 +60,28 @@ namespace Tests
         public void ClockCountsDownThenCompletes()
         {
             Host.NewScene();
+            Dorvitor_Clock clock = Clock(0, 2);
+            Dorvitor_Clock minute = Clock(1, 0);
+            List<string> events = new List<string>();
+            clock.ClockEvent += (sender, e) => events.Add(e.State + " " + clock.TextMeshToUpdate.text);
+            clock.StartTimer();
+            minute.StartTimer();
+            Scene.RunFor(4.0);
+            Assert.Equal(new string[] { "ClockTextUpdated 00:01", "ClockTextUpdated 00:00", "Completed 00:00" }, events);
+            Assert.False(clock.TimerRunning);
+            // A full minute goes on from 00:59 down.
+            Assert.Equal("00:57", minute.TextMeshToUpdate.text);
+        }
+
+        static Dorvitor_Clock Clock(int minutes, int seconds)
+        {
             GameObject obj = new GameObject("Clock");
             Dorvitor_Clock clock = obj.AddComponent<Dorvitor_Clock>();
             clock.TextMeshToUpdate = obj.AddComponent<TextMesh>();
             clock.NotifyOnTextUpdate = true;
-            clock.CountDownMinute = 0;
-            clock.CountDownSecond = 5;
-            List<string> events = new List<string>();
-            clock.ClockEvent += (sender, e) => events.Add(e.State + " " + clock.TextMeshToUpdate.text);
-            clock.StartTimer();
-            // One tick short of the minute's end, so the second tick completes the count.
-            clock.secondCounter = 59;
-            Scene.RunFor(3.2);
-            Assert.Equal(new string[] { "ClockTextUpdated 00:04", "Completed 00:04" }, events);
-            Assert.False(clock.TimerRunning);
+            clock.CountDownMinute = minutes;
+            clock.CountDownSecond = seconds;
+            return clock;
         }
 
         [Fact]
@@ -96,11 +106,12 @@ namespace Tests
         }
 
         [Fact]
-        public void TimerNameInUseThrows()
+        public void TimerNameInUseRestartsTheTimer()
         {
             Dorvitor_Globals.Timers.Clear();
             Dorvitor_Globals.CreateTimer("Hint", 1500);
-            Assert.Throws<System.ArgumentException>(() => Dorvitor_Globals.CreateTimer("Hint", 10));
+            Dorvitor_Globals.CreateTimer("Hint", 10);
+            Assert.True(Dorvitor_Globals.Timers["Hint"] < System.DateTime.Now.AddSeconds(1));
         }
 
         static GameObject Text(string name)

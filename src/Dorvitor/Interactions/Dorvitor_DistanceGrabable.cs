@@ -78,14 +78,13 @@ namespace Dorvitor.Interactions {
             }
         }
         /// <summary>
-        /// Any collider without an attached rigidbody throws here, because attachedRigidbody is
-        /// dereferenced before the name check.
+        /// Colliders without an attached rigidbody are not hands and are ignored here.
         /// </summary>
         public void OnTriggerExit(Collider other)
         {
             // Only the controller rigidbodies named RController or LController count as the hand
             // leaving; this re-arms the pull and restarts the shake delay.
-            if (other.attachedRigidbody.name == "RController"|| other.attachedRigidbody.name == "LController") { 
+            if (other.attachedRigidbody != null && (other.attachedRigidbody.name == "RController"|| other.attachedRigidbody.name == "LController")) { 
                 timeOfObjectUngrip = DateTime.Now;
                 pullStartTime = 999F;
                 AllowPull = true;

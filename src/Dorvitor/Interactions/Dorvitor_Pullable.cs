@@ -26,7 +26,7 @@ namespace Dorvitor.Interactions
         {
             // Only the first controller to enter is recorded until an exit clears _isCollided. The
             // start Y values are overwritten again when the grip begins.
-            if (_isCollided == false)
+            if (_isCollided == false && other.attachedRigidbody != null)
             {
                 if (other.attachedRigidbody.name == "LController")
                 {
@@ -55,6 +55,7 @@ namespace Dorvitor.Interactions
             // Any exit stops the pull, even when the other hand is still inside.
             _isCollided = false;
             _pullStarted = false;
+            if (other.attachedRigidbody != null)
             {
                 if (other.attachedRigidbody.name == "RController")
                 {
@@ -103,6 +104,7 @@ namespace Dorvitor.Interactions
                         else
                         {
                             yPrimaryStart = LHand.transform.position.y;
+                            yObjStart = transform.position.y;
                             _pullStarted = true;
                         }
                     }
@@ -118,6 +120,7 @@ namespace Dorvitor.Interactions
                         else
                         {
                             yPrimaryStart = RHand.transform.position.y;
+                            yObjStart = transform.position.y;
                             _pullStarted = true;
                         }
                     }
@@ -127,8 +130,8 @@ namespace Dorvitor.Interactions
                 }
                 else
                 {
-                    // Releasing the grip lets the next grip take a new hand reference. yObjStart
-                    // stays the same, so the object can jump back.
+                    // Releasing the grip lets the next grip take new hand and object start
+                    // heights, so the object stays where the last pull left it.
                     _pullStarted = false;
                 }
 

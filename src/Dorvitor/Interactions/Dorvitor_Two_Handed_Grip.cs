@@ -34,8 +34,9 @@ namespace Dorvitor.Interactions
 
         private void OnTriggerEnter(Collider other)
         {
-            // _isCollided is never set in the shown code, so this check always passes.
-            if (_isCollided == false)
+            // _isCollided is never set in the shown code, so only a collider without a rigidbody
+            // is skipped here.
+            if (_isCollided == false && other.attachedRigidbody != null)
             {
                 if (other.attachedRigidbody.name == "LController")
                 {
@@ -54,11 +55,11 @@ namespace Dorvitor.Interactions
 
         private void OnTriggerExit(Collider other)
         {
-            if (other.attachedRigidbody.name == "RController")
+            if (other.attachedRigidbody != null && other.attachedRigidbody.name == "RController")
             {
                 RightHandedGrip.rightHandCollide = false;
             }
-            if (other.attachedRigidbody.name == "LController")
+            if (other.attachedRigidbody != null && other.attachedRigidbody.name == "LController")
             {
                 LeftHandedGrip.leftHandCollide = false;
             }

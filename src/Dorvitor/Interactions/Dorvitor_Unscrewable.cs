@@ -20,6 +20,7 @@ namespace Dorvitor.Interactions
         private Vector3 previousRotation;
         private float startX = 0;
         private float rotationTargetX = 0;
+        private HingeJoint[] hingeJoints;
         /// <summary>
         /// This compares the quaternion x component, not degrees. A contact x of 0.1 gives a target
         /// of -0.25.
@@ -28,7 +29,7 @@ namespace Dorvitor.Interactions
         public bool HingeDestroyed = false;
         void Start()
         {
-
+            hingeJoints = ObjectWithHinge.GetComponents<HingeJoint>();
         }
         
         void Update()
@@ -40,13 +41,13 @@ namespace Dorvitor.Interactions
                 // hinge.
                 if (screwDriver.rotation.x < rotationTargetX)
                 {
-                    HingeJoint[] hingeJontArray = ObjectWithHinge.GetComponents<HingeJoint>();
+                    HingeJoint[] hingeJontArray = hingeJoints;
                     if (hingeJontArray != null)
                     {
                         HingeDestroyed = true;
-                        // HingeID 1 removes the second joint on the object and any other value
-                        // removes the first, so ObjectWithHinge needs at least two joints for ID
-                        // 1.
+                        // HingeID 1 removes the second joint the object had at Start and any other
+                        // value removes the first, so ObjectWithHinge needs at least two joints for
+                        // ID 1.
                         if (HingeID == 1)
                         {
                             Destroy(hingeJontArray[1]);

@@ -51,7 +51,7 @@ namespace Assets.Dorvitor.TrainXR
         public void StartTimer()
         {
             lastSecond = 1;
-            secondCounter = 0;
+            secondCounter = 60 - CountDownSecond;
             counterStart = System.DateTime.Now;
             TimerRunning = true;
         }
@@ -81,14 +81,13 @@ namespace Assets.Dorvitor.TrainXR
                 double elapsed = System.Math.Round(timeSpan.TotalSeconds,0);
                 if (elapsed > lastSecond)
                 {
-                    // The minute rolls over after 60 ticks counted by secondCounter, not when
-                    // CountDownSecond reaches 0. The minute value and the display can therefore
-                    // drift when the start second is not 59.
+                    // The minute rolls over after 60 ticks counted by secondCounter. StartTimer
+                    // starts the count at 60 less the start second, so the roll-over comes on the
+                    // tick after CountDownSecond reaches 0.
                     if (secondCounter > 59)
                     {
-                        // Completed fires when the minute count is already 0. The minute is still
-                        // decremented afterwards, so it ends at -1, and the text is not updated on
-                        // that tick.
+                        // Completed fires when the minute count is already 0. The clock then stays
+                        // at 00:00, and the text is not updated on that tick.
                         if (CountDownMinute == 0)
                         {
                             TimerRunning = false;
@@ -97,8 +96,11 @@ namespace Assets.Dorvitor.TrainXR
                                 ClockEvent(this, new DorvitorClockEventArgs(ClockState.Completed));
                             }
                         }
-                        CountDownSecond = 59;
-                        CountDownMinute--;
+                        else
+                        {
+                            CountDownSecond = 59;
+                            CountDownMinute--;
+                        }
                         secondCounter = 0;
                     }
                     else
@@ -107,6 +109,7 @@ namespace Assets.Dorvitor.TrainXR
                         if (CountDownSecond < 0)
                         {
                             CountDownSecond = 59;
+                            CountDownMinute--;
                         }
                     }
                     if (TimerRunning == true)

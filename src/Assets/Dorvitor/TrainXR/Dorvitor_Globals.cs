@@ -25,9 +25,9 @@ namespace Assets.Dorvitor.TrainXR
             System.DateTime valueToSet = System.DateTime.Now.AddMilliseconds(delayInMilliseconds);
 
 
-            // Dictionary.Add throws when the name already exists, so a timer name cannot be
-            // created again until it is removed. The stored value is the due time, not a duration.
-            Timers.Add(name, valueToSet);
+            // Creating a timer under a name already in use restarts it. The stored value is the due
+            // time, not a duration.
+            Timers[name] = valueToSet;
         }
         //Provides a repository for the runtime to store fleeting timer values
         //Not to be confused with a stopwatch timer for measuring elapsed and or

@@ -52,6 +52,7 @@ namespace Assets.Dorvitor.TrainXR
                     }
                     else
                     {
+                        ActionSteps[CurrentStep].IsRunning = true;
                         if (ActionSteps[CurrentStep].Evaluate())
                         {
                             //if the sub class returned TRUE then everything is good and we can move to the next
