@@ -34,7 +34,7 @@ namespace Dorvitor.Interactions
 
         private void OnTriggerEnter(Collider other)
         {
-            // _isCollided is never set in the shown code, so only a collider without a rigidbody
+            // _isCollided is never set, so only a collider without a rigidbody
             // is skipped here.
             if (_isCollided == false && other.attachedRigidbody != null)
             {

@@ -116,7 +116,7 @@ namespace Dorvitor.TrainXR
         void Start()
         {
 
-            // The event subscriptions below are never removed in the shown code, and the inspector
+            // The event subscriptions below are never removed, and the inspector
             // values are pushed to the meshes once at startup.
             SetQuestion(this.Question, this.Answer1, this.Answer2, this.Answer3, this.CorrectAnswer, this.QuestionNumber);
             PointerHit.DestinationMarkerEnter += PointerHit_DestinationMarkerEnter;
