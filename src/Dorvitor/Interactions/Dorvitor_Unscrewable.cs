@@ -41,8 +41,7 @@ namespace Dorvitor.Interactions
                 // hinge.
                 if (screwDriver.rotation.x < rotationTargetX)
                 {
-                    HingeJoint[] hingeJontArray = hingeJoints;
-                    if (hingeJontArray != null)
+                    if (hingeJoints != null)
                     {
                         HingeDestroyed = true;
                         // HingeID 1 removes the second joint the object had at Start and any other
@@ -50,12 +49,12 @@ namespace Dorvitor.Interactions
                         // ID 1.
                         if (HingeID == 1)
                         {
-                            Destroy(hingeJontArray[1]);
+                            Destroy(hingeJoints[1]);
                             gameObject.SetActive(false);
                        }
                         else
                         {
-                            Destroy(hingeJontArray[0]);
+                            Destroy(hingeJoints[0]);
                             gameObject.SetActive(false);
                         }
                     }
