@@ -57,8 +57,4 @@ namespace VRTK
             attempts++;
         }
     }
-
-    public class VRTK_InteractableObject : MonoBehaviour
-    {
-    }
 }

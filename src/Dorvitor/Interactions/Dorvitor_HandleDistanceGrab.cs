@@ -97,7 +97,6 @@ namespace Dorvitor.Interactions {
                     distanceGrabScript.RebuildRb();
                     lastObjRef = other.gameObject;
 
-                    VRTK_InteractableObject iobj = other.gameObject.GetComponent<VRTK_InteractableObject>();
                     autoIGrabScript.AttemptGrab();
 
                 }

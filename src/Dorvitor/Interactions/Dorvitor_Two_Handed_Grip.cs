@@ -78,7 +78,6 @@ namespace Dorvitor.Interactions
         private bool IsGripping()
         {
             bool bRet = false;
-            string val = OVRInput.Get(OVRInput.Axis1D.SecondaryHandTrigger, OVRInput.Controller.Active).ToString() + " " + OVRInput.Get(OVRInput.Axis1D.SecondaryIndexTrigger, OVRInput.Controller.Active).ToString() + " : " + OVRInput.Get(OVRInput.Axis1D.PrimaryHandTrigger, OVRInput.Controller.Active).ToString() + " " + OVRInput.Get(OVRInput.Axis1D.PrimaryIndexTrigger, OVRInput.Controller.Active).ToString();
             // Index triggers and the secondary hand trigger need at least 0.9, while the primary
             // hand trigger must be strictly above 0.9.
             if (OVRInput.Get(OVRInput.Axis1D.SecondaryIndexTrigger, OVRInput.Controller.Active) >= .9 && OVRInput.Get(OVRInput.Axis1D.SecondaryHandTrigger, OVRInput.Controller.Active) >= .9 &&
