@@ -3,8 +3,8 @@ using UnityEngine;
 
 public class DrumTriggerScript : MonoBehaviour
 {
-    private System.DateTime hapticsStartR;
-    private System.DateTime hapticsStartL;
+    private System.DateTime hapticsStopR;
+    private System.DateTime hapticsStopL;
     private bool hapticsRunningR = false;
     private bool hapticsRunningL = false;
 
@@ -33,9 +33,8 @@ public class DrumTriggerScript : MonoBehaviour
             {
             }
             hapticsRunningR = true;
-            // Holds when vibration should stop, not when it began: with HapticDuration 500, a hit
-            // stops vibrating 500 ms later.
-            hapticsStartR = System.DateTime.Now.AddMilliseconds(HapticDuration);
+            // With HapticDuration 500, a hit stops vibrating 500 ms later.
+            hapticsStopR = System.DateTime.Now.AddMilliseconds(HapticDuration);
         }
         if (!hapticsRunningL && other.gameObject.name == "DKFYB_DrumstickL")
         {
@@ -47,7 +46,7 @@ public class DrumTriggerScript : MonoBehaviour
             {
             }
             hapticsRunningL = true;
-            hapticsStartL = System.DateTime.Now.AddMilliseconds(HapticDuration);
+            hapticsStopL = System.DateTime.Now.AddMilliseconds(HapticDuration);
         }
         // Sound plays on every entry, even while vibration is locked out.
         PlayAudioClip();
@@ -55,7 +54,7 @@ public class DrumTriggerScript : MonoBehaviour
 
     private void Update()
     {
-        if (hapticsRunningL && System.DateTime.Now >= hapticsStartL)
+        if (hapticsRunningL && System.DateTime.Now >= hapticsStopL)
         {
             try
             {
@@ -67,7 +66,7 @@ public class DrumTriggerScript : MonoBehaviour
             // Clearing the flag lets the next left-hand hit vibrate again.
             hapticsRunningL = false;
         }
-        if (hapticsRunningR && System.DateTime.Now >= hapticsStartR)
+        if (hapticsRunningR && System.DateTime.Now >= hapticsStopR)
         {
             try
             {
