@@ -26,9 +26,9 @@ namespace Dorvitor.TrainXR
 
         public VRTK_DestinationMarker PointerHit;
         public VRTK_ControllerEvents ControllerEvents;
-        private bool QB1H = false;
-        private bool QB2H = false;
-        private bool QB3H = false;
+        private bool _answer1Hovered = false;
+        private bool _answer2Hovered = false;
+        private bool _answer3Hovered = false;
         public GameObject QuestionText;
         public GameObject Answer1Text;
         public GameObject Answer2Text;
@@ -129,7 +129,7 @@ namespace Dorvitor.TrainXR
         {
             // The hover flags gate submission, so a trigger release with nothing hovered does
             // nothing.
-            if (QB1H == true || QB2H == true || QB3H == true)
+            if (_answer1Hovered == true || _answer2Hovered == true || _answer3Hovered == true)
             {
                 SelectAnswer(_selectedAnswer);
             }
@@ -146,19 +146,19 @@ namespace Dorvitor.TrainXR
                 // Leaving any box clears the selection, even if another box is still flagged as
                 // hovered. A release after that submits -1, which counts as wrong.
                 _selectedAnswer = -1;
-                QB1H = false;
+                _answer1Hovered = false;
                 Unhighlight();
             }
             if (e.target.gameObject.name == "Answer2Box (1)")
             {
                 _selectedAnswer = -1;
-                QB2H = false;
+                _answer2Hovered = false;
                 Unhighlight();
             }
             if (e.target.gameObject.name == "Answer3Box (1)")
             {
                 _selectedAnswer = -1;
-                QB3H = false;
+                _answer3Hovered = false;
                 Unhighlight();
             }
         }
@@ -167,19 +167,19 @@ namespace Dorvitor.TrainXR
         {
             if (e.target.gameObject.name == "Answer1Box (1)")
             {
-                QB1H = true;
+                _answer1Hovered = true;
                 _selectedAnswer = 1;
                 HighlightAnswer(1);
             }
             if (e.target.gameObject.name == "Answer2Box (1)")
             {
-                QB2H = true;
+                _answer2Hovered = true;
                 _selectedAnswer = 2;
                 HighlightAnswer(2);
             }
             if (e.target.gameObject.name == "Answer3Box (1)")
             {
-                QB3H = true;
+                _answer3Hovered = true;
                 _selectedAnswer = 3;
                 HighlightAnswer(3);
             }
